@@ -105,7 +105,7 @@ public class BallTests : GameTest
         Play("wait 3");
         Near(Ball.transform.position, pivot.position, 0.05f);
 
-        Play("press 400 300", "move 402 300", "release");
+        Play("press 400 300", "move 405 300", "release");
         Near(new Vector3(0, 0, 1), pivot.rotation * new Vector3(0, 0, 1));
 
         Play("press 100 100", "move 200 100", "release");

@@ -154,11 +154,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => this.children.ToList().GetEnumerator();
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool started;
 
@@ -186,7 +182,7 @@ namespace UnityEngine
     }
 
     /// <summary>The screen is 800 x 600 pixels, origin bottom left; the vertical field of view is 60 degrees.</summary>
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
 
@@ -225,7 +221,7 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
@@ -240,7 +236,7 @@ namespace UnityEngine
         public void Play() => Console.WriteLine("particles: " + this.name);
     }
 
-    public class Animator : Behaviour
+    public class Animator : Component
     {
         public void Play(string stateName) => Console.WriteLine("animation: " + stateName);
     }

@@ -83,7 +83,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider;
     }
 
     public struct RaycastHit
@@ -143,7 +142,7 @@ namespace UnityEngine
                     }
                 }
             }
-            contacts = Notify(contacts, touching, "OnCollisionEnter", null, "OnCollisionExit", c => new Collision { collider = c });
+            contacts = Notify(contacts, touching, "OnCollisionEnter", null, "OnCollisionExit", c => new Collision());
             triggers = Notify(triggers, inside, "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", c => c);
         }
 
