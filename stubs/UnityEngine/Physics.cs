@@ -124,7 +124,11 @@ namespace UnityEngine
                 }
                 body.force = Vector3.zero;
                 var sphere = body.GetComponent<SphereCollider>();
-                foreach (var other in colliders.Where(c => sphere != null && c.gameObject != body.gameObject))
+                if (sphere == null)
+                {
+                    continue;
+                }
+                foreach (var other in colliders.Where(c => c.gameObject != body.gameObject))
                 {
                     var otherBody = other.GetComponent<Rigidbody>();
                     var away = body.position - other.Closest(body.position);
