@@ -73,7 +73,7 @@ public class BallTests : GameTest
         Shoot(400, 280);
         Play("wait 1", "button ResetBall");
         Near(new Vector3(0, 0.1f, 0), Ball.transform.position);
-        Assert.Equal(Vector3.zero.magnitude, Ball.GetComponent<Rigidbody>().velocity.magnitude, 2);
+        Assert.Equal(0, Ball.GetComponent<Rigidbody>().velocity.magnitude, 2);
     }
 
     [Fact]

@@ -42,8 +42,6 @@ public class MenuTests : GameTest
 
         Play("button LoadRandomLevel", "wait 0.1");
         Assert.Equal("BallSkin02(Clone)", Ball.GetComponentInChildren<MeshRenderer>().name);
-        Load("ChooseBallMenu");
-        Play("press 296 300", "release");
     }
 
     [Fact]
