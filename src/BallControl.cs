@@ -264,6 +264,8 @@ public class BallControl : MonoBehaviour
                     if (hit.transform.name == "Ball")
                     {
                         dragging = true;
+                        // A new drag starts with no pull, so a tap does not fire the previous shot again.
+                        this.shootDirection = Vector3.zero;
                     }
                     else
                     {

@@ -19,10 +19,14 @@ public class BallTests : GameTest
     public void ATapFiresNothingAndAPullIsCappedAtMaxForce()
     {
         Load("Level01");
+        Shoot(400, 290);
+        Play("wait 4");
+        var rest = Ball.transform.position;
+        Play("press 400 300", "release");
         Shoot(400, 299);
         Play("wait 0.5");
-        Assert.Equal(0, this.Count("sound: shoot1"));
-        Near(new Vector3(0, 0.1f, 0), Ball.transform.position);
+        Assert.Equal(1, this.Count("sound: shoot1"));
+        Near(rest, Ball.transform.position, 0.05f);
 
         Play("press 400 300", "move 400 0");
         Assert.Equal(Ball.physics.maxForce, Ball.shootDirection.magnitude, 3);
