@@ -7,7 +7,7 @@ public class AudioManager : ScriptableObject
 
     /// <summary>
     /// Each call creates a new GameObject with its own AudioSource, and the caller destroys it
-    /// after the clip. An unknown name is logged as an error.
+    /// after the clip. An unknown name is logged as an error and gives null, with no GameObject.
     /// </summary>
     public AudioSource GetAudioSource(string name)
     {
@@ -15,6 +15,7 @@ public class AudioManager : ScriptableObject
         if (s == null)
         {
             Debug.LogError("Invalid sound name: " + name);
+            return null;
         }
 
         var gameObject = new GameObject();
@@ -45,6 +46,10 @@ public class AudioManager : ScriptableObject
     public void PlayDelayed(string name, float delay)
     {
         var source = this.GetAudioSource(name);
+        if (source == null)
+        {
+            return;
+        }
 
         source.PlayDelayed(delay);
         // The lifetime includes the delay so the object outlives the clip. Looping clips stop
@@ -55,6 +60,11 @@ public class AudioManager : ScriptableObject
     public void Play(string name)
     {
         var source = this.GetAudioSource(name);
+        if (source == null)
+        {
+            return;
+        }
+
         source.Play();
 
         Destroy(source.gameObject, source.clip.length);

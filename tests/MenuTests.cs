@@ -10,6 +10,11 @@ public class MenuTests : GameTest
     public void MenuButtonsAndEscapeMoveBetweenScenesAndExit()
     {
         Load("MainMenu");
+        var audioManager = Find<ButtonDelegate>().audioManager;
+        audioManager.Play("missing");
+        audioManager.PlayDelayed("missing", 1);
+        Assert.Equal(2, this.Count("error: Invalid sound name: missing"));
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "missing_source");
         Play("button ChooseBallMenu");
         Assert.Equal("ChooseBallMenu", Engine.scene);
         Play("key Escape");
