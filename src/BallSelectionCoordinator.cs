@@ -27,7 +27,7 @@ public class BallSelectionCoordinator : MonoBehaviour
         Vector2 touchPosition = Vector2.zero;
 
         if (GameManager.IsEditor() && Mathf.Approximately(Input.GetAxis("Fire1"), 1f)) {
-            touchPosition = (Vector2) Input.mousePosition;
+            touchPosition = Input.mousePosition;
             fire1 = true;
         }
         // Check for touch input
@@ -37,8 +37,7 @@ public class BallSelectionCoordinator : MonoBehaviour
             // Only the Began phase counts, so a held finger does not reselect on every frame.
             if (touch.phase == TouchPhase.Began)
             {
-                var touch2 = Input.GetTouch(0);
-                touchPosition = touch2.position;
+                touchPosition = touch.position;
                 fire1 = true;
             }
         }
