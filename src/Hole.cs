@@ -41,13 +41,12 @@ public class Hole : MonoBehaviour
             var renderer = other.GetComponentInChildren<MeshRenderer>();
             renderer.enabled = false;
 
-            var delayTime = 3;
-            // LoadMainMenu loads a random level 3 s later.
-            this.Invoke("LoadMainMenu", delayTime);
+            // A random level loads 3 s later.
+            this.Invoke("LoadRandomLevel", 3);
         }
     }
 
-    public void LoadMainMenu()
+    public void LoadRandomLevel()
     {
         GameManager.Instance.LoadRandomLevel();
     }
