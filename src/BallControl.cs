@@ -68,12 +68,12 @@ public class BallControl : MonoBehaviour
         this.trail = this.GetComponentInChildren<TrailRenderer>();
 
         // Check for all children and destroy them
-        foreach (Transform img in this.transform) {
-            Destroy(img.gameObject);
+        foreach (Transform child in this.transform) {
+            Destroy(child.gameObject);
         }
 
         // Instantiate the player ball
-        var playerBall = Instantiate(GameManager.Instance.playerBallPrefab, this.transform) as Transform;
+        var playerBall = Instantiate(GameManager.Instance.playerBallPrefab, this.transform);
         playerBall.transform.position = this.transform.position;
         playerBall.transform.localScale = new Vector3(10,10,10);
 
@@ -104,10 +104,8 @@ public class BallControl : MonoBehaviour
     {
         if (this.isFlying)
         {
-            {
-                this.smoke.Play();
-                this.audioManager.Play("button_click2");
-            }
+            this.smoke.Play();
+            this.audioManager.Play("button_click2");
         }
 
         this.isFlying = false;
@@ -232,7 +230,7 @@ public class BallControl : MonoBehaviour
                 }
             }
 
-            // Moust Button Up
+            // Mouse Button Up
             if (!fire1)
             {
                 dragging = false;
