@@ -22,7 +22,7 @@ public class Rotator : MonoBehaviour
 			if (touch.phase == TouchPhase.Moved)
 			{
 				// Get movement of the finger since last frame
-				var touchDeltaPosition = Input.GetTouch(0).deltaPosition * this.horizontalSpeedTouch;
+				var touchDeltaPosition = touch.deltaPosition * this.horizontalSpeedTouch;
 				// Only horizontal finger movement rotates, around y. At 0.2, a 100-pixel swipe
 				// turns 20°.
 				this.transform.Rotate(0, touchDeltaPosition.x, 0);
